@@ -291,9 +291,14 @@ namespace UnityEngine
 
     public class Animator : Component
     {
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.GetValueOrDefault(name);
+        // A list, so that Instantiate gives the copy its own.
+        List<string> trueBools = new List<string>();
+        public void SetBool(string name, bool value)
+        {
+            trueBools.Remove(name);
+            if (value) trueBools.Add(name);
+        }
+        public bool GetBool(string name) => trueBools.Contains(name);
     }
 
     public class AudioSource : Component
