@@ -101,7 +101,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
-        public Component GetComponent(string type) => comps.FirstOrDefault(c => c.GetType().Name == type);
+        public Component GetComponent(string type) => type == "Transform" ? transform : comps.FirstOrDefault(c => c.GetType().Name == type);
 
         // By name, or by a path such as "Canvas Up/Coin/Image"; active objects only.
         public static GameObject Find(string name) =>
