@@ -164,8 +164,7 @@ public class StarPopup : MonoBehaviour {
     }
 
     /// <summary>
-    /// Adds num to the stored amount for spName, then advances the claimed counter. Unknown names
-    /// add nothing but still advance it.
+    /// Adds num to the stored amount for spName. Unknown names add nothing.
     /// </summary>
     public void SaveData(string spName, int num, int index, bool isDoubleReward = false)
     {
@@ -215,9 +214,6 @@ public class StarPopup : MonoBehaviour {
         {
             GameData.instance.SaveBeginBombBreaker(GameData.instance.GetBeginBombBreaker() + num);
         }
-        Star.instance.CurStarRewarded++;
-        // Refresh the map indicator so it reflects the new claimed count.
-        Star.instance.SetStarLight();
     }
 
     public void ButtonClickAudio()
@@ -253,6 +249,10 @@ public class StarPopup : MonoBehaviour {
                 AudioManager.instance.CoinAddAudio();
             }
         }
+        // One claim advances the claimed counter once, whatever the tier's item count.
+        Star.instance.CurStarRewarded++;
+        // Refresh the map indicator so it reflects the new claimed count.
+        Star.instance.SetStarLight();
 
         StartCoroutine(Close());
     }
@@ -275,6 +275,10 @@ public class StarPopup : MonoBehaviour {
                 AudioManager.instance.CoinAddAudio();
             }
         }
+        // One claim advances the claimed counter once, whatever the tier's item count.
+        Star.instance.CurStarRewarded++;
+        // Refresh the map indicator so it reflects the new claimed count.
+        Star.instance.SetStarLight();
 
         StartCoroutine(Close());
     }

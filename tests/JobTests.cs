@@ -192,9 +192,13 @@ public class JobTests
         Run("click StarPopup/Receive", "wait 0.4");
         Assert.Equal(100, Coins);
         Assert.Equal(1, GameData.instance.GetSingleBreaker());
-        Assert.Equal(2, Star.instance.CurStarRewarded);
+        Assert.Equal(1, Star.instance.CurStarRewarded);
         Assert.False(Shown("StarPopup"));
         Assert.False(Shown("Star/Light"));
+
+        // A tier of two items is one claim: the next tier is offered, not skipped.
+        Run("open StarPopup");
+        Assert.Equal("30", Get<Text>("RequireInfo1/Text").text);
     }
 
     [Fact]

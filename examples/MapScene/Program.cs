@@ -176,7 +176,7 @@ public static class Host
 
         Star star = Add<Star>("Star", map);
         star.trans_StarLight = Hidden(Node("Light", star.transform).transform);
-        star.rewardRank = "2|4|7";
+        star.rewardRank = "1|2|3";
         star.rewardRequireInfo = "10|30|60";
         star.rewardInfo = "goldsp:100+props_1:1|goldsp:200+props_2:2|goldsp:300+props_3:1+beginprops_1:1";
 
