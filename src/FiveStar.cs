@@ -14,8 +14,8 @@ public class FiveStar : MonoBehaviour
 	public UILabel uiLabel_Exit;
 
 	private bool bRotate;
-	private float fRoateSpeed=100;
-	private bool bFlag;
+	private float fRotateSpeed=100;
+	private bool bShown;
 	private bool bShowUrl;
 
 	private bool bAssessment;
@@ -62,7 +62,7 @@ public class FiveStar : MonoBehaviour
 	{
 		if(bRotate)
 		{
-			trans_LoadSprite.Rotate(Vector3.back*fRoateSpeed*Time.deltaTime);
+			trans_LoadSprite.Rotate(Vector3.back*fRotateSpeed*Time.deltaTime);
 		}
 
 		if(Input.GetKeyDown(KeyCode.Escape))
@@ -107,15 +107,15 @@ public class FiveStar : MonoBehaviour
 			// straight to the ad and quit.
 			if(M_GameAssessment==0)
 			{
-				if(!bFlag)
+				if(!bShown)
 				{
 					Show(true);
-					bFlag=true;
+					bShown=true;
 				}
 				else
 				{
 					Show(false);
-					bFlag=false;
+					bShown=false;
 					AdmobManager.Instance.ShowInterstitialAds();
 				}
 			}
@@ -147,7 +147,7 @@ public class FiveStar : MonoBehaviour
 		}
 	}
 
-	void SetActiveFoward(int number)
+	void SetActiveForward(int number)
 	{
 		// This clamps to the list size, so OnStar5Click with only three solid stars lights three
 		// instead of going out of range.
@@ -160,10 +160,8 @@ public class FiveStar : MonoBehaviour
 
 	void SetActiveBack(int number)
 	{
-		int max=number<=trans_SolidStarList.Count?number:trans_SolidStarList.Count;
-		// This starts at number, not max, so a number above the star count skips the loop. For
-		// example, SetActiveBack(1) with five stars hides indices 1 to 4 and keeps only the first
-		// star lit.
+		// A number above the star count skips the loop. For example, SetActiveBack(1) with five
+		// stars hides indices 1 to 4 and keeps only the first star lit.
 		for(int i=number;i<trans_SolidStarList.Count;i++)
 		{
 			trans_SolidStarList[i].gameObject.SetActive(false);
@@ -172,38 +170,38 @@ public class FiveStar : MonoBehaviour
 
 	public void OnStar1Click()
 	{
-		SetActiveFoward(1);
+		SetActiveForward(1);
 		bAssessment=true;
 	}
 	public void OnStar2Click()
 	{
-		SetActiveFoward(2);
+		SetActiveForward(2);
 		bAssessment=true;
 	}
 	public void OnStar3Click()
 	{
-		SetActiveFoward(3);
+		SetActiveForward(3);
 		bAssessment=true;
 	}
 	public void OnStar4Click()
 	{
-		SetActiveFoward(4);
+		SetActiveForward(4);
 		bAssessment=true;
 		M_GameAssessment=1;
 		bShowUrl=true;
 		// The short delay lets the solid stars show before the app exits. OnApplicationQuit then
 		// opens the store page because bShowUrl is set.
-		StartCoroutine(AppcationQuit(0.12f));
+		StartCoroutine(ApplicationQuit(0.12f));
 	}
 	public void OnStar5Click()
 	{
-		SetActiveFoward(5);
+		SetActiveForward(5);
 		bAssessment=true;
 		M_GameAssessment=1;
 		bShowUrl=true;
-		StartCoroutine(AppcationQuit(0.12f));
+		StartCoroutine(ApplicationQuit(0.12f));
 	}
-	IEnumerator AppcationQuit(float fTime)
+	IEnumerator ApplicationQuit(float fTime)
 	{
 		yield return new WaitForSeconds(fTime);
 		Application.Quit();
@@ -235,10 +233,10 @@ public class FiveStar : MonoBehaviour
 		AdmobManager.Instance.ShowInterstitialAds();
 		// The 1.5 second wait gives the interstitial time to appear before quitting. The mask
 		// covers the UI meanwhile.
-		StartCoroutine(WaitAndPrint(1.5f));
+		StartCoroutine(WaitAndQuit(1.5f));
 	}
 		
-	IEnumerator WaitAndPrint(float waitTime)
+	IEnumerator WaitAndQuit(float waitTime)
 	{		
 		trans_BgNode.gameObject.SetActive(false);
 		trans_MaskNode.gameObject.SetActive(true);
@@ -257,6 +255,6 @@ public class FiveStar : MonoBehaviour
 	public void OnButtonClick_Back()
 	{
 		Show(false);
-		bFlag=false;
+		bShown=false;
 	}
 }
