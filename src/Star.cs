@@ -90,13 +90,13 @@ public class Star : MonoBehaviour {
                 // A tier with no matching requirement entry leaves the light off.
                 if(allRewardRequireInfo.Length >= i + 1)
                 {
-                    int eachRewardRquireInfo = int.Parse(allRewardRequireInfo[i]);
+                    int eachRewardRequireInfo = int.Parse(allRewardRequireInfo[i]);
                     int curInfo = 0;
                     for (int j = 1; j <= GameData.instance.GetOpendedLevel(); j++)
                     {
                         curInfo += GameData.instance.GetLevelStar(j);
                     }
-                    if(curInfo >= eachRewardRquireInfo)
+                    if(curInfo >= eachRewardRequireInfo)
                     {
                         trans_StarLight.gameObject.SetActive(true);
                     }

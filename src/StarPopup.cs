@@ -53,14 +53,14 @@ public class StarPopup : MonoBehaviour {
                 string[] allRewardRequireInfo = Star.instance.rewardRequireInfo.Split('|');
                 if (allRewardRequireInfo.Length >= i + 1)
                 {
-                    int eachRewardRquireInfo = int.Parse(allRewardRequireInfo[i]);
-                    text_RewardRequireInfo.text = eachRewardRquireInfo.ToString();
+                    int eachRewardRequireInfo = int.Parse(allRewardRequireInfo[i]);
+                    text_RewardRequireInfo.text = eachRewardRequireInfo.ToString();
                     int curInfo = 0;
                     for (int j = 1; j <= GameData.instance.GetOpendedLevel(); j++)
                     {
                         curInfo += GameData.instance.GetLevelStar(j);
                     }
-                    if (curInfo >= eachRewardRquireInfo)
+                    if (curInfo >= eachRewardRequireInfo)
                     {
                         MeetRewardRequire();
                         meetRequireIndex = i;
@@ -99,21 +99,21 @@ public class StarPopup : MonoBehaviour {
         trans_RewardNode.gameObject.SetActive(true);
         string[] allRewardInfo = Star.instance.rewardInfo.Split('|');
         // Each rewardInfo entry is a '+'-separated list of "name:count" items.
-        string[] str = allRewardInfo[meetRequireIndex].Split('+');
+        string[] rewardItems = allRewardInfo[meetRequireIndex].Split('+');
 
         // Items are 80 wide with 40 gaps, plus a 40 offset. For 3 items this is (240 + 80) / 2 +
         // 40 = 200.
-        float halfTotleWidth = (80 * str.Length + 40 * (str.Length - 1)) / 2f + 40;
+        float halfTotalWidth = (80 * rewardItems.Length + 40 * (rewardItems.Length - 1)) / 2f + 40;
 
-        for (int i = 0; i < str.Length; i++)
+        for (int i = 0; i < rewardItems.Length; i++)
         {
             transList_Reward[i].gameObject.SetActive(true);
-            Vector3 temVec = transList_Reward[i].localPosition;
+            Vector3 localPos = transList_Reward[i].localPosition;
             // Centres the row. With 3 items x is -120, 0 and 120; a single item sits at 0.
-            float tem = 80 * (i + 1) + 40 * i - halfTotleWidth;
-            transList_Reward[i].localPosition = new Vector3(tem, temVec.y, temVec.z);
+            float posX = 80 * (i + 1) + 40 * i - halfTotalWidth;
+            transList_Reward[i].localPosition = new Vector3(posX, localPos.y, localPos.z);
 
-            string[] eachReward = str[i].Split(':');
+            string[] eachReward = rewardItems[i].Split(':');
             // Items not in "name:count" form activate their slot but keep its previous text and
             // sprite.
             if (eachReward.Length == 2)
@@ -237,10 +237,10 @@ public class StarPopup : MonoBehaviour {
         trans_ReceiveButton.gameObject.GetComponent<AnimatedButton>().interactable = false;
 
         string[] allRewardInfo = Star.instance.rewardInfo.Split('|');
-        string[] str = allRewardInfo[meetRequireIndex].Split('+');
-        for (int i = 0; i < str.Length; i++)
+        string[] rewardItems = allRewardInfo[meetRequireIndex].Split('+');
+        for (int i = 0; i < rewardItems.Length; i++)
         {
-            string[] eachReward = str[i].Split(':');
+            string[] eachReward = rewardItems[i].Split(':');
             if (eachReward.Length == 2)
             {
                 // Doubled before saving. int.Parse throws on a non-numeric count.
@@ -265,10 +265,10 @@ public class StarPopup : MonoBehaviour {
         trans_ReceiveButton.gameObject.GetComponent<AnimatedButton>().interactable = false;
 
         string[] allRewardInfo = Star.instance.rewardInfo.Split('|');
-        string[] str = allRewardInfo[meetRequireIndex].Split('+');
-        for (int i = 0; i < str.Length; i++)
+        string[] rewardItems = allRewardInfo[meetRequireIndex].Split('+');
+        for (int i = 0; i < rewardItems.Length; i++)
         {
-            string[] eachReward = str[i].Split(':');
+            string[] eachReward = rewardItems[i].Split(':');
             if (eachReward.Length == 2)
             {
                 SaveData(eachReward[0], int.Parse(eachReward[1]), i);
@@ -287,12 +287,12 @@ public class StarPopup : MonoBehaviour {
     {
         // Closes 0.3 s after the payout.
         yield return new WaitForSeconds(0.3f);
-        Popup mapend = this.gameObject.GetComponent<Popup>();
+        Popup popup = this.gameObject.GetComponent<Popup>();
 
         // Without a Popup component on this object, the popup stays open.
-        if (mapend != null)
+        if (popup != null)
         {
-            mapend.Close();
+            popup.Close();
         }
     }
 }
