@@ -22,7 +22,7 @@ public class AdmobManager : MonoBehaviour
 
     public BannerView bannerView;
     public InterstitialAd interstitialView;
-    public RewardBasedVideoAd rewardvidioView;
+    public RewardBasedVideoAd rewardVideoView;
 
     public static AdmobManager Instance;
 
@@ -89,10 +89,10 @@ public class AdmobManager : MonoBehaviour
         interstitialView.OnAdClosed += HandleOnInterstitialAdClosed;
 
         //激励视频广告
-        rewardvidioView = RewardBasedVideoAd.Instance;
-        rewardvidioView.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
-        rewardvidioView.OnAdRewarded += HandleRewardBasedVideoRewarded;
-        rewardvidioView.OnAdClosed += HandleRewardBasedVideoClosed; 
+        rewardVideoView = RewardBasedVideoAd.Instance;
+        rewardVideoView.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
+        rewardVideoView.OnAdRewarded += HandleRewardBasedVideoRewarded;
+        rewardVideoView.OnAdClosed += HandleRewardBasedVideoClosed; 
     }
     #endregion
 
@@ -156,7 +156,7 @@ public class AdmobManager : MonoBehaviour
     {
         //请求加载视频广告
         AdRequest request = new AdRequest.Builder().Build();
-        rewardvidioView.LoadAd(request, rewardvideoId);
+        rewardVideoView.LoadAd(request, rewardvideoId);
     }
     public void HandleRewardBasedVideoFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
@@ -239,17 +239,17 @@ public class AdmobManager : MonoBehaviour
     public void ShowRewardvideoAds()
     {
         //加载成功，开始展示视频
-        if (rewardvidioView.IsLoaded())
+        if (rewardVideoView.IsLoaded())
         {
             //视频完成
             Umeng.Analytics.Event("videofinish");
 
-            rewardvidioView.Show();
+            rewardVideoView.Show();
         }
         else
         {
             //如果没有成功加载视频，则提示没有观看成功
-            GameObject newGo = Instantiate(watchVedioTip) as GameObject;
+            GameObject newGo = Instantiate(watchVedioTip);
             // The notice is placed under the object named "Canvas" when there is one; otherwise it
             // stays at the root.
             GameObject canvasGo = GameObject.Find("Canvas");

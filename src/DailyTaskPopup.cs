@@ -336,7 +336,7 @@ public class DailyTaskPopup : MonoBehaviour
     {
         for (int i = 0; i < 3; i++)
         {
-            GameObject popup = Instantiate(coinFxPrefab);
+            GameObject coinFx = Instantiate(coinFxPrefab);
 
             GameObject parentObj = GameObject.Find("Canvas Up/Coin/Image");
             Transform parentTrans = parentObj != null ? parentObj.transform : null;
@@ -346,9 +346,9 @@ public class DailyTaskPopup : MonoBehaviour
 
                 // With worldPositionStays false, the coin keeps the prefab's local layout under
                 // the coin image.
-                popup.transform.SetParent(parentTrans, false);
+                coinFx.transform.SetParent(parentTrans, false);
 
-                DailyTaskRewardCoin script = popup.GetComponent<DailyTaskRewardCoin>();
+                DailyTaskRewardCoin script = coinFx.GetComponent<DailyTaskRewardCoin>();
                 if (script != null)
                 {
                     // Each coin starts at the world position of this task's coin image, so
