@@ -40,7 +40,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_AdsAreSetUpOnceAndEveryThirdInterstitialShows()
+    public void AdsAreSetUpOnceAndEveryThirdInterstitialShows()
     {
         Run("wait 0");
         AdmobManager first = AdmobManager.Instance;
@@ -64,7 +64,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_EachVideoRewardIsGrantedAfterTheVideoCloses()
+    public void EachVideoRewardIsGrantedAfterTheVideoCloses()
     {
         Run("wait 0", "click Shop/WatchVedio");
         Assert.Equal(0, Coins);
@@ -91,7 +91,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_AFinishedDailyTaskIsClaimedOnce()
+    public void AFinishedDailyTaskIsClaimedOnce()
     {
         DailyTaskData.SetDailyTaskTurnWheels(1, "OnGoing");
         DailyTaskData.SetDailyTaskOpeningProp(1, "OnGoing");
@@ -110,7 +110,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_TheDueDaysChestCreditsItsItemsAndStoresTheClaim()
+    public void TheDueDaysChestCreditsItsItemsAndStoresTheClaim()
     {
         Run("wait 0");
         Assert.True(Shown("DailyRewards/RedPoint"));
@@ -124,7 +124,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_BackClosesAPopupThenOpensTheRatingAndFiveStarsQuitToTheStore()
+    public void BackClosesAPopupThenOpensTheRatingAndFiveStarsQuitToTheStore()
     {
         Run("open StarPopup", "key Escape");
         Assert.False(Shown("StarPopup"));
@@ -138,7 +138,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_AWiderScreenWidensTheCanvasReferenceAndTheCameraSize()
+    public void AWiderScreenWidensTheCanvasReferenceAndTheCameraSize()
     {
         Engine.LoadScene();
         Screen.SetResolution(900, 1280, false);
@@ -149,14 +149,14 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_TheFirstManagerSignsIn()
+    public void TheFirstManagerSignsIn()
     {
         Assert.True(GooglePlayManager.Instance.bIsSignIn);
         Assert.IsType<GooglePlayGames.PlayGamesPlatform>(Social.Active);
     }
 
     [Fact]
-    public void J8_TheFreeSpinDotShowsWithNoSavedFreeTurnAndAFreeTurnHidesIt()
+    public void TheFreeSpinDotShowsWithNoSavedFreeTurnAndAFreeTurnHidesIt()
     {
         Run("open FortuneWheel");
         Assert.True(Shown("LuckySpin/RedPoint"));
@@ -166,7 +166,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_TheStarLightTurnsOnWhenTheOpenedLevelsStarsReachTheTier()
+    public void TheStarLightTurnsOnWhenTheOpenedLevelsStarsReachTheTier()
     {
         PlayerPrefs.SetInt("OpendedLevel", 3);
         PlayerPrefs.SetInt("LevelStar1", 3);
@@ -181,7 +181,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_ClaimThenReceivePaysTheTierAdvancesItAndCloses()
+    public void ClaimThenReceivePaysTheTierAdvancesItAndCloses()
     {
         PlayerPrefs.SetInt("LevelStar1", 10);
         Run("open StarPopup");
